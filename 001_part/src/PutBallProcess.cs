@@ -25,7 +25,7 @@ public class PutBallProcess : Process
     /*
 		コンストラクタ
 	*/
-	public PutBallProcess( GameScene scene ) : base( (uint)ProcessId.PUT_EB, 0 )
+	public PutBallProcess( GameScene scene ) : base( (int)ProcessId.PUT_EB, 0 )
 	{
 		// The animations are built once here and reused on every activation; onInitialize only
 		// retargets and revives them.

@@ -23,7 +23,7 @@ public class RecPreviewProcess : Process
 	/*
 		コンストラクタ
 	*/
-	public RecPreviewProcess() : base( (uint)ProcessId.REC_PREVIEW, 0 )
+	public RecPreviewProcess() : base( (int)ProcessId.REC_PREVIEW, 0 )
 	{
 		// One queue per ball slot: 16 slots, which is assumed to cover every index of
 		// mBallIsAlive.

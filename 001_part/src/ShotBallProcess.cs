@@ -26,7 +26,7 @@ public class ShotBallProcess : Process
 	/*
 		コンストラクタ
 	*/
-	public ShotBallProcess() : base( (uint)ProcessId.SHOT_BALL, 0 )
+	public ShotBallProcess() : base( (int)ProcessId.SHOT_BALL, 0 )
 	{
 		mShotRate = 1.0f;
 	}

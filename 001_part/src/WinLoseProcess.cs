@@ -28,7 +28,7 @@ public class WinLoseProcess : Process
 /*----------------------------------------------------------------------------------
     メンバ関数
 ----------------------------------------------------------------------------------*/
-	public WinLoseProcess() : base( (uint)ProcessId.WIN_LOSE, 0 )
+	public WinLoseProcess() : base( (int)ProcessId.WIN_LOSE, 0 )
 	{
 		mEventCallResult = new EventCallResult();
 		CreateFilterAnim();

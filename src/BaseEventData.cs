@@ -1,0 +1,7 @@
+/// <summary>
+/// イベントの基底クラス
+/// </summary>
+public abstract class BaseEventData
+{
+	public abstract EventType GetEventType();
+}
