@@ -48,6 +48,8 @@ namespace UnityEngine
 			Application.platform = RuntimePlatform.LinuxPlayer;
 			Application.systemLanguage = SystemLanguage.English;
 			Application.dataPath = "/tmp/billiards/Data";
+			iPhoneSettings.model = "iPhone";
+			iPhoneSettings.generation = iPhoneGeneration.iPhone4;
 			Input.mousePosition = Vector3.zero;
 			Input.mouseButton = false;
 			Input.touches = new Touch[0];
@@ -99,6 +101,16 @@ namespace UnityEngine
 			}
 			DestroyPending();
 			Input.EndFrame();
+		}
+
+		/// <summary>A prefab: an asset outside the scene, which gets no messages until Instantiate copies it.</summary>
+		public static GameObject Prefab(string name, Transform parent = null)
+		{
+			GameObject go = new GameObject(name);
+			sObjects.Remove(go);
+			go.mAsset = true;
+			go.transform.parent = parent;
+			return go;
 		}
 
 		/// <summary>As the physics engine reports a contact: OnCollisionEnter to both objects.</summary>

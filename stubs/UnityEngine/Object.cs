@@ -91,7 +91,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool engineField = t.Namespace == "UnityEngine";
-					if (f.IsNotSerialized || (!f.IsPublic && !engineField)) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || (!f.IsPublic && !engineField)) continue;
 					object value = f.GetValue(from);
 					object mapped;
 					if (value != null && map.TryGetValue(value, out mapped)) value = mapped;
@@ -104,6 +104,7 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal List<Component> mComponents = new List<Component>();
+		internal bool mAsset;
 		public int layer;
 		public string tag = "Untagged";
 		public readonly Transform transform;
@@ -124,12 +125,12 @@ namespace UnityEngine
 			mComponents.Add(c);
 		}
 
-		/// <summary>Adds a component; a script wakes at once.</summary>
+		/// <summary>Adds a component; a script in the scene (not on a prefab) wakes at once.</summary>
 		public T AddComponent<T>() where T : Component, new()
 		{
 			T c = new T();
 			Attach(c);
-			if (c is MonoBehaviour) Engine.Send((MonoBehaviour)(Component)c, "Awake");
+			if (c is MonoBehaviour && !mAsset) Engine.Send((MonoBehaviour)(Component)c, "Awake");
 			return c;
 		}
 

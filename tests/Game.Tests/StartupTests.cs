@@ -1,0 +1,126 @@
+using UnityEngine;
+using Xunit;
+
+public class StartupTests
+{
+	static readonly string[] Parts = { "ErrorWindow", "Window", "Bar", "Number0", "Number1", "Number2" };
+
+	/// <summary>The first scene's objects; roots before the scene.</summary>
+	static GUISprite Build<T>() where T : BaseScene, new()
+	{
+		World.Data();
+		World.Add<JalsatoController>("JalsatoController");
+		GameObject fade = new GameObject("DownloadFade");
+		fade.AddComponent<GUITexture>();
+		fade.AddComponent<DownloadFade>();
+		GUISprite root = World.Sprite("RootSprite", null);
+		GUISprite main = World.Sprite("MainMenu", root);
+		World.Sprite("MaskBlack", main);
+		foreach (string size in new[] { "320", "480", "640" })
+		{
+			foreach (string part in Parts)
+			{
+				World.Sprite(part + "_" + size, main, 100, -200, 16);
+			}
+		}
+		GameObject sceneObject = new GameObject("DownloadScene");
+		sceneObject.AddComponent<AudioSource>();
+		T scene = sceneObject.AddComponent<T>();
+		scene.targetCamera = World.GuiCamera();
+		Camera init = World.Add<Camera>("InitCamera");
+		typeof(T).GetField("rootSprite").SetValue(scene, root);
+		typeof(T).GetField("initCamera").SetValue(scene, init);
+		return main;
+	}
+
+	[Fact]
+	public void DesktopStartGoesToTheTitleNamedForTheScreen()
+	{
+		World.Reset();
+		Screen.width = 480;
+		Screen.height = 800;
+		Build<DownloadSceneAndroid>();
+
+		Assert.Equal("TitleScene480Android", World.RunUntilLevel(10));
+		Assert.Equal(1, Engine.frameCount);
+		Assert.Equal(480, GameData.baseScreenWidth);
+		Assert.Contains("SceneChange TitleScene480Android", Engine.log);
+	}
+
+	[Fact]
+	public void DownloadUnderWayAdvancesTheBarUntilFullAndEnd()
+	{
+		World.Reset();
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		iPhoneSettings.model = "iPhone";
+		iPhoneSettings.generation = iPhoneGeneration.iPhone3GS;
+		GUISprite main = Build<DownloadScene>();
+		GameData.downloadState = DownloadState.Downloading;
+		GameData.DownloadBundle = new AssetBundle();
+
+		World.Run(199);
+		Assert.Equal(0, GameData.downloadBarCnt);
+		World.Run(11);
+		// 1, 2, 3, then two a frame: 3 + 2 * 8 = 19 after eleven frames.
+		Assert.Equal(19, GameData.downloadBarCnt);
+		Assert.Equal(19 * 2 * 0.885f, BarWidth(main), 3);
+		Assert.Equal(16 * 1 / 1024f, Digit(main, "Number1_320"), 4);
+		Assert.Equal(16 * 9 / 1024f, Digit(main, "Number2_320"), 4);
+
+		World.Run(100);
+		Assert.Equal(100, GameData.downloadBarCnt);
+		Assert.Null(Engine.loadedLevel);
+		GameData.downloadState = DownloadState.End;
+		Assert.Equal("TitleScene320", World.RunUntilLevel(2));
+	}
+
+	static float BarWidth(GUISprite main)
+	{
+		return SpriteOf(main.GetSprite("Bar_320")).width;
+	}
+
+	static float Digit(GUISprite main, string name)
+	{
+		return SpriteOf(main.GetSprite(name)).lowerLeftUV.x;
+	}
+
+	static Sprite SpriteOf(GUISprite sprite)
+	{
+		return (Sprite)typeof(GUISprite).GetField("mSprite", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(sprite);
+	}
+
+	[Fact]
+	public void FailedDownloadShowsTheErrorWindowThenLeaves()
+	{
+		World.Reset();
+		Application.platform = RuntimePlatform.Android;
+		Application.systemLanguage = SystemLanguage.French;
+		Screen.width = 640;
+		Screen.height = 960;
+		GUISprite main = Build<DownloadSceneAndroid>();
+		GameData.downloadState = DownloadState.Downloading;
+		GameData.downloadIsDone = true;
+
+		for (int i = 0; i < 200 && !GameData.downloadIsFailed; i++)
+		{
+			Engine.Step(World.Frame);
+		}
+		Assert.True(GameData.downloadIsFailed);
+		Assert.False(SpriteOf(main.GetSprite("ErrorWindow_640")).hidden);
+		Assert.True(SpriteOf(main.GetSprite("Window_640")).hidden);
+		Assert.Null(Engine.loadedLevel);
+		// A failed download forces English, which this build takes from its own textures.
+		Assert.Equal("TitleScene640Android", World.RunUntilLevel(1));
+
+		World.Reset();
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		main = Build<DownloadScene>();
+		World.Run(200);
+		Assert.True(GameData.downloadIsFailed);
+		Assert.False(SpriteOf(main.GetSprite("ErrorWindow_640")).hidden);
+		World.Run(299);
+		Assert.False(Engine.quit);
+		World.Run(1);
+		Assert.True(Engine.quit);
+	}
+}
