@@ -18,6 +18,13 @@ namespace UnityEngine
 			Vector3 offset = new Vector3(position.x - Screen.width * 0.5f, position.y - Screen.height * 0.5f, 0f);
 			return new Ray(transform.position + r * offset, r * Vector3.forward);
 		}
+
+		/// <summary>The inverse of ScreenPointToRay; z is the distance along the facing.</summary>
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			return new Vector3(local.x + Screen.width * 0.5f, local.y + Screen.height * 0.5f, local.z);
+		}
 	}
 
 	public struct Ray

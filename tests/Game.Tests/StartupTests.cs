@@ -9,7 +9,6 @@ public class StartupTests
 	static GUISprite Build<T>() where T : BaseScene, new()
 	{
 		World.Data();
-		World.Add<JalsatoController>("JalsatoController");
 		GameObject fade = new GameObject("DownloadFade");
 		fade.AddComponent<GUITexture>();
 		fade.AddComponent<DownloadFade>();
@@ -63,9 +62,9 @@ public class StartupTests
 		World.Run(11);
 		// 1, 2, 3, then two a frame: 3 + 2 * 8 = 19 after eleven frames.
 		Assert.Equal(19, GameData.downloadBarCnt);
-		Assert.Equal(19 * 2 * 0.885f, BarWidth(main), 3);
-		Assert.Equal(16 * 1 / 1024f, Digit(main, "Number1_320"), 4);
-		Assert.Equal(16 * 9 / 1024f, Digit(main, "Number2_320"), 4);
+		Assert.Equal(19 * 2 * 0.885f, World.SpriteOf(main.GetSprite("Bar_320")).width, 3);
+		Assert.Equal(1, World.Cell(main.GetSprite("Number1_320")));
+		Assert.Equal(9, World.Cell(main.GetSprite("Number2_320")));
 
 		World.Run(100);
 		Assert.Equal(100, GameData.downloadBarCnt);
@@ -74,20 +73,6 @@ public class StartupTests
 		Assert.Equal("TitleScene320", World.RunUntilLevel(2));
 	}
 
-	static float BarWidth(GUISprite main)
-	{
-		return SpriteOf(main.GetSprite("Bar_320")).width;
-	}
-
-	static float Digit(GUISprite main, string name)
-	{
-		return SpriteOf(main.GetSprite(name)).lowerLeftUV.x;
-	}
-
-	static Sprite SpriteOf(GUISprite sprite)
-	{
-		return (Sprite)typeof(GUISprite).GetField("mSprite", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(sprite);
-	}
 
 	[Fact]
 	public void FailedDownloadShowsTheErrorWindowThenLeaves()
@@ -106,8 +91,8 @@ public class StartupTests
 			Engine.Step(World.Frame);
 		}
 		Assert.True(GameData.downloadIsFailed);
-		Assert.False(SpriteOf(main.GetSprite("ErrorWindow_640")).hidden);
-		Assert.True(SpriteOf(main.GetSprite("Window_640")).hidden);
+		Assert.True(World.Shown(main.GetSprite("ErrorWindow_640")));
+		Assert.False(World.Shown(main.GetSprite("Window_640")));
 		Assert.Null(Engine.loadedLevel);
 		// A failed download forces English, which this build takes from its own textures.
 		Assert.Equal("TitleScene640Android", World.RunUntilLevel(1));
@@ -117,7 +102,7 @@ public class StartupTests
 		main = Build<DownloadScene>();
 		World.Run(200);
 		Assert.True(GameData.downloadIsFailed);
-		Assert.False(SpriteOf(main.GetSprite("ErrorWindow_640")).hidden);
+		Assert.True(World.Shown(main.GetSprite("ErrorWindow_640")));
 		World.Run(299);
 		Assert.False(Engine.quit);
 		World.Run(1);

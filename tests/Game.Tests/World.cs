@@ -71,16 +71,42 @@ static class World
 		SpriteManager manager = go.AddComponent<SpriteManager>();
 		manager.material = new Material();
 		manager.material.mainTexture = new Texture2D(1024, 1024);
-		go.AddComponent<BoxCollider>();
+		// A sprite of no size is never hit.
+		go.AddComponent<BoxCollider>().size = Vector3.zero;
 		T sprite = go.AddComponent<T>();
 		sprite.spriteName = name;
 		sprite.parentManager = manager;
 		sprite.width = size;
 		sprite.height = size;
-		sprite.pixelWidth = size > 0 ? (int)size : 1;
-		sprite.pixelHeight = sprite.pixelWidth;
+		sprite.pixelWidth = 16;
+		sprite.pixelHeight = 16;
 		sprite.isRoot = parent == null;
 		return sprite;
+	}
+
+	/// <summary>A touchable button that passes its action up to its parent.</summary>
+	public static T Button<T>(string name, Component parent, float x, float y) where T : GUISprite, new()
+	{
+		T button = Sprite<T>(name, parent, x, y, 24);
+		button.isTouch = true;
+		button.useParentAction = true;
+		return button;
+	}
+
+	public static Sprite SpriteOf(GUISprite sprite)
+	{
+		return (Sprite)typeof(GUISprite).GetField("mSprite", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(sprite);
+	}
+
+	/// <summary>Which 16-pixel cell of a 1024-wide atlas row the sprite shows, counted from its own.</summary>
+	public static int Cell(GUISprite sprite)
+	{
+		return (int)System.Math.Round((SpriteOf(sprite).lowerLeftUV.x * 1024 - sprite.pixelX) / 16);
+	}
+
+	public static bool Shown(GUISprite sprite)
+	{
+		return !SpriteOf(sprite).hidden;
 	}
 
 	public static GUISprite Sprite(string name, Component parent, float x = 0, float y = 0, float size = 32)
@@ -107,9 +133,11 @@ static class World
 		Engine.Step(Frame);
 	}
 
+	/// <summary>The objects every scene keeps: GameData (with its prefabs) and JalsatoController.</summary>
 	public static GameData Data()
 	{
 		GameData data = Add<GameData>("GameData");
+		Add<JalsatoController>("JalsatoController");
 		GameObject oneShot = Engine.Prefab("OneShot");
 		oneShot.AddComponent<AudioSource>();
 		oneShot.AddComponent<OneShot>();
