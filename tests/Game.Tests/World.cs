@@ -106,7 +106,7 @@ static class World
 
 	public static bool Shown(GUISprite sprite)
 	{
-		return !SpriteOf(sprite).hidden;
+		return SpriteOf(sprite) != null && !SpriteOf(sprite).hidden;
 	}
 
 	public static GUISprite Sprite(string name, Component parent, float x = 0, float y = 0, float size = 32)
