@@ -11,6 +11,8 @@ public class JalsatoController : MonoBehaviour
 	
 	private static OpenFeintFacade openFeint;
 	private static GANTracker ganTracker;
+	private static string dialogObjectName;
+	private static string dialogCallbackName;
 	
 	private EventActivated mEventActivated;
 	private EventInterrupted mEventInterrupted;
@@ -127,11 +129,18 @@ public class JalsatoController : MonoBehaviour
 		openFeint.SubmitScore("YOUR_LEADERBOARD_ID", score); 
     }
     public static void SetDialogCallback( string objectName, string callbackName ){
+		dialogObjectName = objectName;
+		dialogCallbackName = callbackName;
 	}
 	
 	public static void Dialog( string action, Hashtable param ){}
 	
+	/// <summary>
+	/// When the platform's dialog closes, its answer goes to the method named by
+	/// SetDialogCallback on the object of that name.
+	/// </summary>
 	public static void CallRankingDialog( int score, bool ranking ){
+		RankingDialog.Open( score, ranking, answer => GameObject.Find( dialogObjectName ).SendMessage( dialogCallbackName, answer ) );
 	}
 	
 	/// <summary>

@@ -8,7 +8,7 @@ public class LocaleController : MonoBehaviour
 {
 	private static GANTracker Locale;
 	
-	void Strat()
+	void Start()
 	{
 		UnityEngine.Debug.Log("locale start");
 		Locale = new GANTracker();
@@ -17,8 +17,7 @@ public class LocaleController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Locale is created only by Strat, which Unity does not call as Start, so this depends on the
-	/// tracker being assigned some other way.
+	/// Needs Start to have created the tracker.
 	/// </summary>
 	public static string CurrentLocale() {
 		if(GameData.IsDevAndroid()) {

@@ -73,8 +73,8 @@ public class ResultSurface : GUISprite
 		if( sender.spriteName == "NextButton" )
 		{
 			Debug.Log( "Dialog Open" );
-			// Without the JALSATO SDK, pressing Next does nothing, and the Quit and Retry buttons are
-			// never revealed.
+			// The ranking dialog opens only while JalsatoController.IsEnabled() (always off Android,
+			// on Android once signed in); Quit and Retry are revealed when it closes.
 			if( JalsatoController.IsEnabled() )
 			{
 				bool round = true;

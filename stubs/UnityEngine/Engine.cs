@@ -28,9 +28,14 @@ namespace UnityEngine
 		/// <summary>Calls made into the Java plugin, as "class.method(args)".</summary>
 		public static List<string> javaCalls = new List<string>();
 
-		/// <summary>Drops every object and restores the host settings of a desktop player.</summary>
+		/// <summary>Ends the scene (every object compares equal to null) and restores the host settings of a desktop player.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject go in sObjects)
+			{
+				go.mDestroyed = true;
+				foreach (Component c in go.mComponents) c.mDestroyed = true;
+			}
 			sObjects.Clear();
 			sPendingDestroy.Clear();
 			sCoroutines.Clear();
@@ -48,6 +53,7 @@ namespace UnityEngine
 			Application.platform = RuntimePlatform.LinuxPlayer;
 			Application.systemLanguage = SystemLanguage.English;
 			Application.dataPath = "/tmp/billiards/Data";
+			Application.isPlaying = true;
 			iPhoneSettings.model = "iPhone";
 			iPhoneSettings.generation = iPhoneGeneration.iPhone4;
 			Input.mousePosition = Vector3.zero;
@@ -251,7 +257,7 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static string dataPath = "/tmp/billiards/Data";
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
+		public static bool isPlaying = true;
 
 		public static void LoadLevel(string name)
 		{

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-class Match
+public class Match
 {
 	public GameScene scene;
 	public GUISprite ui;
@@ -187,6 +187,18 @@ class Match
 			}
 			Engine.Step(World.Frame);
 		}
+	}
+
+	/// <summary>Skips the replay of a shot that pocketed a ball.</summary>
+	public void SkipReplay()
+	{
+		RunUntil(() => World.Shown(scene.skipButton));
+		World.Tap(scene.skipButton);
+	}
+
+	public bool Shows(string result)
+	{
+		return World.Shown(Ui("WinLoseRoot").GetSprite(result));
 	}
 
 	public bool Aiming()

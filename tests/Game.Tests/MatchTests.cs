@@ -3,10 +3,10 @@ using Xunit;
 
 public class MatchTests
 {
-	static Vector3 At(float x, float z) { return new Vector3(x, 23.00968f, z); }
+	public static Vector3 At(float x, float z) { return new Vector3(x, 23.00968f, z); }
 
 	/// <summary>Both bank, the player's ball nearer the head cushion: the player breaks.</summary>
-	static Match StartToBreak(bool nineball)
+	public static Match StartToBreak(bool nineball)
 	{
 		World.Reset();
 		GameData.isNineball = nineball;
@@ -55,10 +55,101 @@ public class MatchTests
 		// The player pockets the nine in a legal shot and wins.
 		m.PlayerShoots();
 		m.Strike(1, At(0, 30), 9);
-		Match.RunUntil(() => World.Shown(m.Ui("WinLoseRoot").GetSprite("NormalWin")), 900);
+		Match.RunUntil(() => m.Shows("NormalWin"), 900);
 		Assert.Contains("SE/se_15", Engine.sounds);
 		Match.RunUntil(() => World.Shown(m.result.GetSprite("BoardBase")), 900);
 		Assert.Equal(1, SaveData.Instance.Records[0].winCounts[5]);
+	}
+
+	[Fact]
+	public void NineballFoulsGiveBallInHandAndTheNineInAFoulLoses()
+	{
+		Match m = StartToBreak(true);
+
+		// Nothing hit: the computer gets ball in hand.
+		m.PlayerShoots();
+		m.Strike(0, At(0, 0));
+		Match.RunUntil(() => World.Shown(m.scene.foulSprite));
+		Match.RunUntil(() => m.scene.CurrentPlayer == PlayerType.Enemy);
+		Assert.Equal(0, ScoreData.Instance.GetScore(PlayerType.Player));
+
+		// The computer scratches while pocketing the two: no score, the player places the cue ball anywhere.
+		m.Strike(1, At(0, 0), 2, 0);
+		Match.RunUntil(() => World.Shown(m.scene.decideButton), 900);
+		Assert.Equal(PlayerType.Player, m.scene.CurrentPlayer);
+		Assert.Equal(0, ScoreData.Instance.GetScore(PlayerType.Enemy));
+		World.Run(1);
+		Assert.NotNull(Match.BallAt(0));
+		World.Tap(m.scene.decideButton);
+
+		// The three hit first, and the nine drops: a foul that loses.
+		m.PlayerShoots();
+		m.Strike(3, At(0, 0), 9);
+		m.SkipReplay();
+		Match.RunUntil(() => m.Shows("FoulLose"));
+	}
+
+	[Fact]
+	public void EightballMatchAssignsGroupsAndEndsOnTheEight()
+	{
+		Match m = StartToBreak(false);
+		Assert.Equal(15, CountBalls());
+
+		// The break pockets a low ball: the turn is kept, but no group is given on the break.
+		m.PlayerShoots();
+		m.Strike(1, At(0, 0), 2);
+		m.SkipReplay();
+		// Low balls only: the player takes 1 to 7, and clears them in this shot.
+		m.PlayerShoots();
+		m.Strike(1, At(0, 0), 1, 3, 4, 5, 6, 7);
+		m.SkipReplay();
+		Assert.Equal(7, ScoreData.Instance.GetScore(PlayerType.Player));
+
+		m.PlayerShoots();
+		m.Strike(8, At(0, 0), 8);
+		m.SkipReplay();
+		Match.RunUntil(() => m.Shows("NormalWin"));
+	}
+
+	[Fact]
+	public void EightballWrongFirstHitAndTheEightsEndings()
+	{
+		// The player takes the high group; hitting a low ball first is then a foul.
+		Match m = StartToBreak(false);
+		m.PlayerShoots();
+		m.Strike(1, At(0, 0), 2);
+		m.SkipReplay();
+		m.PlayerShoots();
+		m.Strike(9, At(0, 0), 10);
+		m.SkipReplay();
+		m.PlayerShoots();
+		m.Strike(1, At(0, 0));
+		Match.RunUntil(() => World.Shown(m.scene.foulSprite));
+		// The computer, on the low group, drops the eight early: the player wins.
+		Match.RunUntil(() => m.scene.CurrentPlayer == PlayerType.Enemy);
+		m.Strike(1, At(0, 0), 8);
+		m.SkipReplay();
+		Match.RunUntil(() => m.Shows("DropWinEight"));
+
+		// The eight on the break, before any group is cleared, loses.
+		m = StartToBreak(false);
+		m.PlayerShoots();
+		m.Strike(1, At(0, 0), 8);
+		m.SkipReplay();
+		Match.RunUntil(() => m.Shows("DropLoseEight"));
+
+		// The eight with the cue ball once the group is cleared is a foul that loses.
+		m = StartToBreak(false);
+		m.PlayerShoots();
+		m.Strike(1, At(0, 0), 2);
+		m.SkipReplay();
+		m.PlayerShoots();
+		m.Strike(9, At(0, 0), 9, 10, 11, 12, 13, 14, 15);
+		m.SkipReplay();
+		m.PlayerShoots();
+		m.Strike(8, At(0, 0), 8, 0);
+		m.SkipReplay();
+		Match.RunUntil(() => m.Shows("FoulLose"));
 	}
 
 	static int CountBalls()
