@@ -426,7 +426,10 @@ public class GameScene : BaseScene
 		Quaternion aim = Quaternion.Euler(0, mAimAngle, 0);
 		cue.rotation = aim * Quaternion.Euler(0, 180.0f, 0);
 		cue.position = mHandball.position - aim * Vector3.forward * (GetHandballRadius() + CueGap);
-		aimLine.transform.rotation = aim;
+		// The top camera shows z upward and x to the right, so the aim turns the line clockwise.
+		aimLine.transform.position = GetHandballPositionOnScreen();
+		aimLine.transform.rotation = Quaternion.Euler(0, 0, -mAimAngle);
+		aimLine.TransformSprite();
 	}
 
 	/*
@@ -529,7 +532,6 @@ public class GameScene : BaseScene
 	public void EndShot(bool replay)
 	{
 		mRecPreviewProcess.Kill();
-		mPocketCount[(int)mCurrentPlayer] = 0;
 		if (replay)
 		{
 			mPreviewProcess = new PreviewProcess(this, mRuleEventListener);

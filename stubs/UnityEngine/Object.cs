@@ -237,8 +237,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return mChildren.Count; } }
-
 		/// <summary>World position: the parent's position plus the rotated local position (scale is not applied).</summary>
 		public Vector3 position
 		{
