@@ -228,6 +228,13 @@ public class Match
 	/// </summary>
 	public void Strike(int firstHit, Vector3 cueBallAt, params int[] pocketed)
 	{
+		WaitStroke();
+		Hit(firstHit, cueBallAt, pocketed);
+	}
+
+	/// <summary>Waits until the cue is driven toward the cue ball.</summary>
+	public void WaitStroke()
+	{
 		Vector3 last = cue.transform.position;
 		int moves = 0;
 		RunUntil(() =>
@@ -237,6 +244,10 @@ public class Match
 			moves = moved ? moves + 1 : 0;
 			return moves >= 2;
 		});
+	}
+
+	public void Hit(int firstHit, Vector3 cueBallAt, params int[] pocketed)
+	{
 		Transform cueBall = BallAt(0);
 		Engine.Trigger(cueBall.GetComponent<SphereCollider>(), cue.GetComponent<BoxCollider>());
 		cueBall.rigidbody.velocity = new Vector3(0, 0, 60);
