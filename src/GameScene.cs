@@ -290,7 +290,7 @@ public class GameScene : BaseScene
 	/// </summary>
 	public float EndBankingShot()
 	{
-		if (!mHandball)
+		if (GameData.GetBallTransform(0) == null)
 		{
 			return float.MaxValue;
 		}

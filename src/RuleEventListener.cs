@@ -62,13 +62,12 @@ public class RuleEventListener : IEventListener
 			{
 				mGameScene.ShowPocketedBall(ballId);
 			}
+			// The last moving ball may drop, leaving no ball to report a stop.
+			JudgeIfStopped();
 		}
 		else if (ident == EventStopBall.eventType.Ident)
 		{
-			if (mIsShooting && mHandballMoved && IsAllStopped())
-			{
-				Judge();
-			}
+			JudgeIfStopped();
 		}
 		else if (ident == EventEndPreview.eventType.Ident)
 		{
@@ -169,6 +168,14 @@ public class RuleEventListener : IEventListener
 		}
 	}
 
+	void JudgeIfStopped()
+	{
+		if (mIsShooting && mHandballMoved && IsAllStopped())
+		{
+			Judge();
+		}
+	}
+
 	bool IsAllStopped()
 	{
 		for (int i = 0; i < GameData.MaxBallNum; i++)
@@ -250,7 +257,7 @@ public class RuleEventListener : IEventListener
 		{
 			ScoreData.Instance.AddScore(shooter, pocketedTargets * PointPerBall);
 		}
-		mKeepTurn = !mIsFoul && pocketedTargets > 0;
+		mKeepTurn = !mIsFoul && PocketedOwnBall(shooter);
 		mIsBreakshot = false;
 
 		mGameScene.EndShot(mPocketed.Count > 0);
@@ -258,6 +265,22 @@ public class RuleEventListener : IEventListener
 		{
 			NextStep();
 		}
+	}
+
+	/// <summary>
+	/// Any ball keeps the turn in nine-ball; in eight-ball one of the shooter's group, or any but
+	/// the eight before groups are given.
+	/// </summary>
+	bool PocketedOwnBall(PlayerType shooter)
+	{
+		foreach (int ball in mPocketed)
+		{
+			if (ball != 0 && (GameData.isNineball || IsInGroup(ball, mGroup[(int)shooter])))
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	/// <summary>

@@ -113,6 +113,11 @@ public class PutBallProcess : Process
 	public override void Kill()
 	{
 		base.Kill();
+		// Killed before its first update, it has shown nothing.
+		if( !IsInitialized )
+		{
+			return;
+		}
 		mEffectAnim.SpriteDraw( false );
 		mEffectAnim.Kill();
 		

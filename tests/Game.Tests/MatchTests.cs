@@ -78,9 +78,10 @@ public class MatchTests
 		Match.RunUntil(() => World.Shown(m.scene.decideButton), 900);
 		Assert.Equal(PlayerType.Player, m.scene.CurrentPlayer);
 		Assert.Equal(0, ScoreData.Instance.GetScore(PlayerType.Enemy));
-		World.Run(1);
-		Assert.NotNull(Match.BallAt(0));
+		// Decide tapped on the frame it appears.
 		World.Tap(m.scene.decideButton);
+		Assert.True(m.Aiming());
+		Assert.NotNull(Match.BallAt(0));
 
 		// The three hit first, and the nine drops: a foul that loses.
 		m.PlayerShoots();
@@ -109,6 +110,39 @@ public class MatchTests
 		m.Strike(8, At(0, 0), 8);
 		m.SkipReplay();
 		Match.RunUntil(() => m.Shows("NormalWin"));
+	}
+
+	[Fact]
+	public void BankingBallThatDropsIsFarthest()
+	{
+		World.Reset();
+		SaveData.Instance.Option.drawGuid = false;
+		Match m = Match.Build();
+		m.PlayerShoots();
+		m.Strike(0, At(0, 0), 0);
+		// The computer banks, its ball stays on the table, and it breaks.
+		Match.RunUntil(() => m.scene.CurrentPlayer == PlayerType.Enemy);
+		m.Strike(0, At(25, -60));
+		Match.RunUntil(() => m.scene.Phase == GamePhase.Game && Match.BallAt(9) != null);
+		Assert.Equal(PlayerType.Enemy, m.scene.CurrentPlayer);
+		m.WaitStroke();
+	}
+
+	[Fact]
+	public void EightballTurnPassesWhenOnlyTheOtherGroupDrops()
+	{
+		Match m = StartToBreak(false);
+		m.PlayerShoots();
+		m.Strike(1, At(0, 0), 2);
+		m.SkipReplay();
+		m.PlayerShoots();
+		m.Strike(1, At(0, 0), 1);
+		m.SkipReplay();
+		// On the low group, a legal hit drops only the twelve.
+		m.PlayerShoots();
+		m.Strike(3, At(0, 0), 12);
+		m.SkipReplay();
+		Match.RunUntil(() => m.scene.CurrentPlayer == PlayerType.Enemy);
 	}
 
 	[Fact]
