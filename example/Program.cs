@@ -1,19 +1,27 @@
 // The start: does the host's part of launching the game. It sets the screen, builds the objects
 // the first scene holds (GameData, JalsatoController, DownloadFade, the download scene's root
-// sprite tree, cameras and the scene itself), steps frames until the game asks for another scene,
-// and prints the engine's log and the scene asked for.
+// sprite tree, cameras and the scene itself, with the resource downloader pointed at the
+// resource server's stand-in folder), steps frames until the game asks for another scene, and
+// prints the engine's log and the scene asked for. A language argument (French, German...) runs
+// it as an Android device in that language, which downloads that language's bundle.
 using System;
+using System.IO;
 using UnityEngine;
 
 static class Program
 {
 	static readonly string[] Parts = { "ErrorWindow", "Window", "Bar", "Number0", "Number1", "Number2" };
 
-	static void Main()
+	static void Main(string[] args)
 	{
 		Engine.Reset();
 		Screen.width = 640;
 		Screen.height = 960;
+		if (args.Length > 0)
+		{
+			Application.platform = RuntimePlatform.Android;
+			Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[0]);
+		}
 
 		new GameObject("GameData").AddComponent<GameData>();
 		new GameObject("JalsatoController").AddComponent<JalsatoController>();
@@ -40,6 +48,8 @@ static class Program
 		scene.rootSprite = root;
 		scene.targetCamera = new GameObject("GUICamera").AddComponent<Camera>();
 		scene.initCamera = new GameObject("InitCamera").AddComponent<Camera>();
+		ResourceDownloader downloader = sceneObject.AddComponent<ResourceDownloader>();
+		downloader.serverUrl = "file://" + Path.Combine(AppContext.BaseDirectory, "ResourceServer") + "/";
 
 		while (Engine.loadedLevel == null && Engine.frameCount < 1000)
 		{
@@ -50,6 +60,7 @@ static class Program
 		{
 			Console.WriteLine(line);
 		}
+		Console.WriteLine("Language: " + GameData.GetLangauge());
 		Console.WriteLine("Scene asked for: " + Engine.loadedLevel);
 	}
 

@@ -219,6 +219,7 @@ namespace UnityEngine
 	{
 		public static float deltaTime;
 		public static float time;
+		public static int frameCount { get { return Engine.frameCount; } }
 	}
 
 	public static class Screen

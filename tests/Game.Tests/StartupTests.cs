@@ -1,12 +1,16 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class StartupTests
 {
 	static readonly string[] Parts = { "ErrorWindow", "Window", "Bar", "Number0", "Number1", "Number2" };
+	/// <summary>The resource server's stand-in folder, as the start points the downloader at it.</summary>
+	static readonly string Server = "file://" + Path.Combine(AppContext.BaseDirectory, "ResourceServer") + "/";
 
-	/// <summary>The first scene's objects; roots before the scene.</summary>
-	static GUISprite Build<T>() where T : BaseScene, new()
+	/// <summary>The first scene's objects, roots before the scene; with a server, the scene holds the downloader.</summary>
+	static GUISprite Build<T>(string server = null) where T : BaseScene, new()
 	{
 		World.Data();
 		GameObject fade = new GameObject("DownloadFade");
@@ -29,6 +33,10 @@ public class StartupTests
 		Camera init = World.Add<Camera>("InitCamera");
 		typeof(T).GetField("rootSprite").SetValue(scene, root);
 		typeof(T).GetField("initCamera").SetValue(scene, init);
+		if (server != null)
+		{
+			sceneObject.AddComponent<ResourceDownloader>().serverUrl = server;
+		}
 		return main;
 	}
 
@@ -75,32 +83,70 @@ public class StartupTests
 
 
 	[Fact]
-	public void FailedDownloadShowsTheErrorWindowThenLeaves()
+	public void AndroidDownloadsTheBundleOfItsLanguageAndReachesTheTitle()
 	{
 		World.Reset();
 		Application.platform = RuntimePlatform.Android;
 		Application.systemLanguage = SystemLanguage.French;
 		Screen.width = 640;
 		Screen.height = 960;
-		GUISprite main = Build<DownloadSceneAndroid>();
-		GameData.downloadState = DownloadState.Downloading;
-		GameData.downloadIsDone = true;
+		GUISprite main = Build<DownloadSceneAndroid>(Server);
+		Material title = new Material();
+		GameData.Instance.loadMaterial640[0].textureName = "title";
+		GameData.Instance.loadMaterial640[0].material = title;
+
+		Match.RunUntil(() => GameData.downloadTime == 100);
+		Assert.Equal(DownloadState.End, GameData.downloadState);
+		Assert.True(World.Shown(main.GetSprite("Window_640")));
+		Assert.Equal("TitleScene640Android", World.RunUntilLevel(10));
+		Assert.Equal("fr", GameData.GetLangauge());
+		// The next scene's Load takes its localised textures from the bundle.
+		GameData.Instance.SetLocalizeMaterial();
+		Assert.Equal("title_640", title.mainTexture.name);
+	}
+
+	[Fact]
+	public void IphoneDownloadRunsTheBarToTheTitle()
+	{
+		World.Reset();
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Binding.language = "de";
+		Build<DownloadScene>(Server);
+
+		Assert.Equal("TitleScene640", World.RunUntilLevel(300));
+		Assert.Equal(100, GameData.downloadBarCnt);
+		Assert.Equal("ge", GameData.GetBundleLangauge());
+	}
+
+	[Fact]
+	public void LanguageWithNoBundleTakesTheErrorPath()
+	{
+		string empty = "file://" + Path.Combine(Path.GetTempPath(), "billiards-tests", Guid.NewGuid().ToString("N")) + "/";
+		World.Reset();
+		Application.platform = RuntimePlatform.Android;
+		Application.systemLanguage = SystemLanguage.French;
+		Screen.width = 640;
+		Screen.height = 960;
+		GUISprite main = Build<DownloadSceneAndroid>(empty);
 
 		for (int i = 0; i < 200 && !GameData.downloadIsFailed; i++)
 		{
 			Engine.Step(World.Frame);
 		}
 		Assert.True(GameData.downloadIsFailed);
+		Assert.Null(GameData.DownloadBundle);
 		Assert.True(World.Shown(main.GetSprite("ErrorWindow_640")));
 		Assert.False(World.Shown(main.GetSprite("Window_640")));
 		Assert.Null(Engine.loadedLevel);
 		// A failed download forces English, which this build takes from its own textures.
 		Assert.Equal("TitleScene640Android", World.RunUntilLevel(1));
 
+		// On iPhone the error window stays up 300 frames, then the game quits.
 		World.Reset();
 		Application.platform = RuntimePlatform.IPhonePlayer;
-		main = Build<DownloadScene>();
-		World.Run(200);
+		Binding.language = "fr";
+		main = Build<DownloadScene>(empty);
+		World.Run(100);
 		Assert.True(GameData.downloadIsFailed);
 		Assert.True(World.Shown(main.GetSprite("ErrorWindow_640")));
 		World.Run(299);
