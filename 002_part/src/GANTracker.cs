@@ -16,11 +16,11 @@ public class GANTracker : IDisposable
 
     public void Init()
     {
-        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        if (Application.platform == RuntimePlatform.Android)
         {
-            using (AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
-                if (Application.platform == RuntimePlatform.Android)
+                using (AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
                 {
                     cls_GANPlugin.CallStatic("Init", activity);
                 }
