@@ -117,12 +117,13 @@ public class BallScript : MonoBehaviour
 
         if (!mIsActive)
         {
-            // While paused, any speed picked up from outside (squared speed above 1) is stored and
-            // cleared again by the setter.
+            // While paused, any speed picked up from outside (squared speed above 1) is cleared, and
+            // the motion stored by the setter is kept for the resume.
             if(rigidbody.velocity.sqrMagnitude > 1f)
             {
                 Debug.Log("sqrMagnitude = " + rigidbody.velocity.sqrMagnitude);
-                IsActive = false;
+                rigidbody.velocity = Vector3.zero;
+                rigidbody.angularVelocity = Vector3.zero;
             }
             return;
         }

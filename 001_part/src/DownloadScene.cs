@@ -241,8 +241,8 @@ public class DownloadScene : BaseScene
                 main.GetSprite("Window_" + textureSize).isDraw = false;
                 main.GetSprite("Window_" + textureSize).SetIsDraw(false);
 
-                // Both fixed-size windows, digits and bars are hidden by name, whichever
-                // textureSize is active, so only the error window stays visible.
+                // Both fixed-size windows, digits and bars are hidden by name, then the current
+                // size's digits and bar, so only the error window stays visible.
                 main.GetSprite("Window_320").isDraw = false;
                 main.GetSprite("Window_320").SetIsDraw(false);
 
@@ -258,6 +258,11 @@ public class DownloadScene : BaseScene
 
                 main.GetSprite("Bar_320").SetIsDraw(false);
                 main.GetSprite("Bar_640").SetIsDraw(false);
+
+                main.GetSprite("Number0_" + textureSize).SetIsDraw(false);
+                main.GetSprite("Number1_" + textureSize).SetIsDraw(false);
+                main.GetSprite("Number2_" + textureSize).SetIsDraw(false);
+                main.GetSprite("Bar_" + textureSize).SetIsDraw(false);
 
                 // The error window stays up for ERROR_KEY_WAIT (300) frames before the app quits.
                 // The return skips the process and event updates for that last frame.
@@ -447,8 +452,8 @@ public class DownloadScene : BaseScene
         GUISprite window = main.GetSprite("Window_" + size);
         // The error window and the normal window load the same texture file.
         window.LoadTexture(textureUrl);
-        errorWindow.IsDraw = true;
-        errorWindow.SetIsDraw(true);
+        window.IsDraw = true;
+        window.SetIsDraw(true);
     }
 
     /// <summary>

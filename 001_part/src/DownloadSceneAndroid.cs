@@ -571,8 +571,7 @@ public class DownloadSceneAndroid : BaseScene
 
         Vector3 barPos = bar1Sprite.transform.position;
 
-        // The X position is the left anchor plus half the width. The offset only applies here when
-        // the height is exactly 854, since the offset needs ≤ 854 and this branch needs ≥ 854.
+        // The X position is the left anchor plus half the width; the Y takes the short-screen offset.
         if (("480" == GameData.GetTextureSize()) && (Screen.height >= 854))
         {
             bar1Sprite.transform.position = (new Vector3(
@@ -582,8 +581,8 @@ public class DownloadSceneAndroid : BaseScene
         else
         {
             bar1Sprite.transform.position = (new Vector3(
-                 (mInitPosX * scale + (barCnt * mBarRate * scale) * 0.5f)
-                 , mInitBarPosY, barPos.z));
+                 (mInitPosX + (barCnt * mBarRate * scale) * 0.5f)
+                 , mInitBarPosY + offset, barPos.z));
         }
 
         bar1Sprite.TransformSprite();

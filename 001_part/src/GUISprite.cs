@@ -319,6 +319,7 @@ public class GUISprite : MonoBehaviour {
 					newSprite.PrevSprite = tempSprite;
 					newSprite.NextSprite = null;
 					mChildrenTail = newSprite;
+					break;
 				}
 			}
 		}
@@ -338,8 +339,8 @@ public class GUISprite : MonoBehaviour {
 		GUISprite nextSprite = sprite.NextSprite;
 		sprite.NextSprite = null;
 		sprite.PrevSprite = null;
-		// Flags are only ever OR'd in, so this leaves bit 16 set rather than clearing it.
-		sprite.SetFlag(16);
+		// Clears bit 16, so a later AddSprite links it again without removing it twice.
+		sprite.mFlag = sprite.mFlag & ~16;
 
 		mEntryCount--;
 		// When the last entry goes, head and tail are cleared together and no neighbours are

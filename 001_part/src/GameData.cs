@@ -544,12 +544,12 @@ public class GameData : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Runs only on iPhone builds that are not flagged as Android development builds; elsewhere the
-	/// title and option materials are left untouched.
+	/// Runs only on iPhone builds that are not flagged as Android development builds, with a loaded
+	/// bundle; elsewhere the title and option materials are left untouched.
 	/// </summary>
 	public void SetCommonTexture()
 	{
-		if( !IsDevAndroid() && Application.platform == RuntimePlatform.IPhonePlayer )
+		if( !IsDevAndroid() && Application.platform == RuntimePlatform.IPhonePlayer && DownloadBundle != null )
 		{
 			string size = GetTextureSize();
 			Texture2D texture1 = DownloadBundle.Load("title_" + size, typeof(Texture2D)) as Texture2D;

@@ -148,9 +148,9 @@ public class PreviewProcess : Process
             }
         }
 
-        // The accumulator is reset only at 0.333 s, so after the first 0.033 s every update
-        // advances a frame until then.
-        if(mUpdateTime >= 0.333f)
+        // The accumulator is reset once a frame has been advanced, so the replay runs at 30 fps
+        // whatever the display's frame rate.
+        if(mUpdateTime >= 0.033f)
         {
             mUpdateTime = 0f;
         }

@@ -83,6 +83,26 @@ public class CoreTests
 	}
 
 	[Fact]
+	public void SpriteTreeUnlinksAChildAndTakesItBack()
+	{
+		World.Reset();
+		GUISprite root = World.Sprite("Root", null);
+		GUISprite a = World.Sprite("A", root);
+		GUISprite b = World.Sprite("B", root);
+		GUISprite c = World.Sprite("C", root);
+		World.Run(1);
+		Assert.Same(b, c.PrevSprite);
+
+		root.RemoveSprite(b);
+		Assert.False(root.FindSprite(b));
+		Assert.Same(c, a.NextSprite);
+		root.AddSprite(b);
+		root.RemoveSprite(a);
+		root.RemoveSprite(c);
+		Assert.True(root.FindSprite(b));
+	}
+
+	[Fact]
 	public void SaveDataRoundTripsAndStartsFromDefaults()
 	{
 		World.Reset();

@@ -42,6 +42,13 @@ public class MatchTests
 		Match.RunUntil(() => World.Shown(m.scene.skipButton));
 		Assert.Equal(m.scene.previewCameras[1], m.scene.CurrentCamera);
 		Assert.True(m.Ui("Pocket2").IsDraw);
+		// On a 60 fps display the replay still shows one recorded frame in two.
+		int recorded = GameData.mBallPositionQueue[0].Count;
+		for (int i = 0; i < 4; i++)
+		{
+			Engine.Step(1f / 60f);
+		}
+		Assert.Equal(recorded - 2, GameData.mBallPositionQueue[0].Count);
 		World.Tap(m.scene.skipButton);
 		Assert.Equal(1, ScoreData.Instance.GetScore(PlayerType.Player));
 
