@@ -572,9 +572,18 @@ public class DownloadSceneAndroid : BaseScene
         Vector3 barPos = bar1Sprite.transform.position;
 
         // The X position is the left anchor plus half the width; the Y takes the short-screen offset.
-        bar1Sprite.transform.position = (new Vector3(
-             (mInitPosX + (barCnt * mBarRate * scale) * 0.5f)
-             , mInitBarPosY + offset, barPos.z));
+        if (("480" == GameData.GetTextureSize()) && (Screen.height >= 854))
+        {
+            bar1Sprite.transform.position = (new Vector3(
+                 (mInitPosX + (barCnt * mBarRate * scale) * 0.5f)
+                 , mInitBarPosY + offset, barPos.z));
+        }
+        else
+        {
+            bar1Sprite.transform.position = (new Vector3(
+                 (mInitPosX + (barCnt * mBarRate * scale) * 0.5f)
+                 , mInitBarPosY + offset, barPos.z));
+        }
 
         bar1Sprite.TransformSprite();
 
