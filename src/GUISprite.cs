@@ -177,7 +177,7 @@ public class GUISprite : MonoBehaviour {
 	}
 
 	public void LoadTexture(string fileName){
-		string legwork = GameData.GetLangauge();
+		string lang = GameData.GetLangauge();
 		Texture2D tex;
 		
 		if( GameData.IsDevAndroid() ){
@@ -207,9 +207,8 @@ public class GUISprite : MonoBehaviour {
 			parentManager.material.mainTexture = tex;	
 		}
 		
-		Vector2 texSize = Vector2.one;
 		if (mSprite == null){
-			mSprite = parentManager.AddSprite(gameObject, width * texSize.x, height * texSize.y, pixelX, pixelY, pixelWidth, pixelHeight, isBillboard);
+			mSprite = parentManager.AddSprite(gameObject, width, height, pixelX, pixelY, pixelWidth, pixelHeight, isBillboard);
 			mSprite.SetDrawLayer(drawLayer);
 			
 			// collider設定
@@ -229,8 +228,8 @@ public class GUISprite : MonoBehaviour {
 			// Scales from the design resolution to the screen. For example, 1280x720 against
 			// 640x480 gives (2, 1.5) and a uniform rate of 1.5. The statics are shared and
 			// rewritten by every Initialize.
-			mScreenRateV3 = new Vector3((float)Screen.width / (float)GameData.useScreenWidth,
-	                                         (float)Screen.height / (float)GameData.useScreenHeight,1f);
+			mScreenRateV3 = new Vector3((float)Screen.width / GameData.useScreenWidth,
+	                                         (float)Screen.height / GameData.useScreenHeight,1f);
 			mScreenRate = Mathf.Min(mScreenRateV3.x, mScreenRateV3.y);
 			
 			// 座標補正
@@ -301,9 +300,8 @@ public class GUISprite : MonoBehaviour {
 		if ( newSprite == null )
 			return;
 
-		// Bit 16 is Flag.AddedManager, which marks a sprite that is already linked into a child
-		// list.
-		if ( newSprite.GetIsFlag(16) == true )
+		// Flag.AddedManager marks a sprite that is already linked into a child list.
+		if ( newSprite.GetIsFlag((int)Flag.AddedManager) == true )
 			RemoveSprite(newSprite);
 
 		if ( mChildrenHead == null) {
@@ -324,7 +322,7 @@ public class GUISprite : MonoBehaviour {
 			}
 		}
 
-		newSprite.SetFlag(16);
+		newSprite.SetFlag((int)Flag.AddedManager);
 		mEntryCount++;
 	}
 
@@ -332,15 +330,15 @@ public class GUISprite : MonoBehaviour {
 	/// スプライトの削除
 	/// </summary>
 	public void RemoveSprite(GUISprite sprite) {
-		if ( sprite == null || sprite.GetIsFlag(16) == false )
+		if ( sprite == null || sprite.GetIsFlag((int)Flag.AddedManager) == false )
 			return;
 
 		GUISprite prevSprite = sprite.PrevSprite;
 		GUISprite nextSprite = sprite.NextSprite;
 		sprite.NextSprite = null;
 		sprite.PrevSprite = null;
-		// Clears bit 16, so a later AddSprite links it again without removing it twice.
-		sprite.mFlag = sprite.mFlag & ~16;
+		// Clears Flag.AddedManager, so a later AddSprite links it again without removing it twice.
+		sprite.mFlag = sprite.mFlag & ~(int)Flag.AddedManager;
 
 		mEntryCount--;
 		// When the last entry goes, head and tail are cleared together and no neighbours are
@@ -363,11 +361,10 @@ public class GUISprite : MonoBehaviour {
 		}
 	}
 
-	public bool FindSprite(GUISprite SpriteEx) {
+	public bool FindSprite(GUISprite target) {
 		if (mChildrenHead != null) {
-			for (GUISprite Sprite = mChildrenHead; Sprite != null; Sprite = Sprite.NextSprite) {
-				GUISprite pSpriteEx = Sprite;
-				if(pSpriteEx == SpriteEx){
+			for (GUISprite sprite = mChildrenHead; sprite != null; sprite = sprite.NextSprite) {
+				if(sprite == target){
 					return true;
 				}
 			}
@@ -381,8 +378,7 @@ public class GUISprite : MonoBehaviour {
 	public GUISprite GetSprite(string spriteName){
 		// An unknown name yields null. The SetIsDrawSprite and SetIsTouchSprite overloads then
 		// throw.
-		GUISprite sprite = (GUISprite)mSpriteTable[spriteName];
-		return sprite;
+		return (GUISprite)mSpriteTable[spriteName];
 	}
 	/// <summary>
 	/// 子スプライトの描画設定
@@ -467,7 +463,7 @@ public class GUISprite : MonoBehaviour {
 	/// </summary>
 	public bool GetIsFlag(int mask){
 		// True if any bit of the mask is set.
-		return ((mFlag & mask) == 0) ? false : true;
+		return (mFlag & mask) != 0;
 	}
 
 	/// <summary>
@@ -510,10 +506,10 @@ public class GUISprite : MonoBehaviour {
 			rate = 1.0f;
 		}
 		
-		x = (int)((float)x * rate);
-		y = (int)((float)y * rate);
-		width = (int)((float)width * rate);
-		height = (int)((float)height * rate);
+		x = (int)(x * rate);
+		y = (int)(y * rate);
+		width = (int)(width * rate);
+		height = (int)(height * rate);
 		
 		mSprite.lowerLeftUV = parentManager.PixelCoordToUVCoord(x, y);
 		Vector3 uvSize = parentManager.PixelSpaceToUVSpace(width, height);
