@@ -351,7 +351,7 @@ public class DownloadScene : BaseScene
         }
 
         // Tens digit. At 100, 100 / 10 gives 10, which is wrapped to 0 so 100% reads as 1, 0, 0.
-        int spNum2 = drawBarCnt / DOWNLOADED_TIME;
+        int spNum2 = drawBarCnt / 10;
         // 表示範囲を超えないように。 一応
         if (spNum2 == 10)
         {
@@ -372,10 +372,10 @@ public class DownloadScene : BaseScene
         }
 
         // The ones digit is always drawn, so 0% still shows "0".
-        int spNum4 = drawBarCnt % DOWNLOADED_TIME;
-        GUISprite nmb3 = main.GetSprite("Number2_" + textureSize);
-        nmb3.ChangeUV(nmb3.pixelX + nmb3.pixelWidth * spNum4, nmb3.pixelY, nmb3.pixelWidth, nmb3.pixelHeight);
-        nmb3.SetIsDraw(true);
+        int spNum3 = drawBarCnt % 10;
+        GUISprite nmb2 = main.GetSprite("Number2_" + textureSize);
+        nmb2.ChangeUV(nmb2.pixelX + nmb2.pixelWidth * spNum3, nmb2.pixelY, nmb2.pixelWidth, nmb2.pixelHeight);
+        nmb2.SetIsDraw(true);
     }
 
     /// <summary>

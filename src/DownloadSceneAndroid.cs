@@ -255,7 +255,7 @@ public class DownloadSceneAndroid : BaseScene
                         {
                             isDownloadEnd = true;
                         }
-                        else if (GameData.downloadBarCnt >= 100)
+                        else if (GameData.downloadBarCnt >= DOWNLOAD_BAR_MAX)
                         {
                             isDownloadEnd = true;
                         }
@@ -338,14 +338,14 @@ public class DownloadSceneAndroid : BaseScene
                     }
 
                     // Clamps the count, because the +2 steps can pass 100.
-                    if (GameData.downloadBarCnt >= 100)
+                    if (GameData.downloadBarCnt >= DOWNLOAD_BAR_MAX)
                     {
-                        GameData.downloadBarCnt = 100;
+                        GameData.downloadBarCnt = DOWNLOAD_BAR_MAX;
                     }
                 }
 
                 // Same exit rule as the main scene: a full bar with the End state, or NotDownload.
-                if (GameData.downloadBarCnt >= 100 && GameData.downloadState == DownloadState.End)
+                if (GameData.downloadBarCnt >= DOWNLOAD_BAR_MAX && GameData.downloadState == DownloadState.End)
                 {
                     GoTitle();
                 }
@@ -533,7 +533,7 @@ public class DownloadSceneAndroid : BaseScene
 
 
         textureSize = GameData.GetTextureSize();
-        float barCnt = (float)(bar);
+        float barCnt = bar;
         // バーのサイズ固定
         float scale = 1.5f;
         // Size 480 widens the bar 1.5×; other sizes use 1.
@@ -604,9 +604,8 @@ public class DownloadSceneAndroid : BaseScene
         GUISprite main = rootSprite.GetSprite("MainMenu");
 
         //ダウンロード中
-        int drawBarCnt = bar;
-        DispBarBar(drawBarCnt);
-        DispNumber(drawBarCnt);
+        DispBarBar(bar);
+        DispNumber(bar);
     }
 
     /// <summary>
@@ -642,10 +641,9 @@ public class DownloadSceneAndroid : BaseScene
         }
 
         // 数値2の参照 [%] 二桁目
-        int tenth = 0;
-        tenth = drawBarCnt / DOWNLOADED_TIME;
+        int tenth = drawBarCnt / 10;
         // At 100 the tens index of 10 is wrapped to 0, so it stays within the ten atlas cells.
-        if (DOWNLOADED_TIME == tenth)
+        if (10 == tenth)
         {
             tenth = 0;
         }
@@ -664,8 +662,7 @@ public class DownloadSceneAndroid : BaseScene
         }
 
         // 数値3の参照 [%] 一桁目
-        int indvl = 0;
-        indvl = drawBarCnt % DOWNLOADED_TIME;
+        int indvl = drawBarCnt % 10;
         GUISprite nmb2 = main.GetSprite("Number2_" + size);
         nmb2.ChangeUV(nmb2.pixelX + nmb2.pixelWidth * indvl, nmb2.pixelY, nmb2.pixelWidth, nmb2.pixelHeight);
 
