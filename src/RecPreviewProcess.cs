@@ -25,9 +25,8 @@ public class RecPreviewProcess : Process
 	*/
 	public RecPreviewProcess() : base( (int)ProcessId.REC_PREVIEW, 0 )
 	{
-		// One queue per ball slot: 16 slots, which is assumed to cover every index of
-		// mBallIsAlive.
-		for( int i=0; i<16; i++ )
+		// One queue per ball slot, which covers every index of mBallIsAlive.
+		for( int i=0; i<GameData.MaxBallNum; i++ )
 		{
 			// The queues live in GameData and are created only once, so a later instance reuses
 			// the existing ones.
@@ -44,7 +43,7 @@ public class RecPreviewProcess : Process
 		mTime = 0;
 		
 		// キューデータをクリアする
-		for( int i=0; i<16; i++ )
+		for( int i=0; i<GameData.MaxBallNum; i++ )
 		{
 			// Recording restarts from empty each time the process is activated.
 			GameData.mBallPositionQueue[i].Clear();

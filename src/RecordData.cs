@@ -54,8 +54,8 @@ public class RecordData
 	/// </summary>
 	public RecordData()
 	{
-		winCounts = new short[9];
-		loseCounts = new short[9];
+		winCounts = new short[NpcData.MaxEnemy];
+		loseCounts = new short[NpcData.MaxEnemy];
 	}
 	
 	public void Initialize()

@@ -32,12 +32,12 @@ public class RecordSurface : GUISprite {
 		winCount.IsDraw = false;
 
 		// Nine Enemy counters per board, hidden one by one along with their parents.
-		for(int i=0;i<9;i++){
+		for(int i=0;i<NpcData.MaxEnemy;i++){
 			ScoreSprite scoreSprite = (ScoreSprite)winCount.GetSprite("Enemy" + i);
 			scoreSprite.IsDraw = false;
 		}
 
-		for(int i=0;i<9;i++){
+		for(int i=0;i<NpcData.MaxEnemy;i++){
 			ScoreSprite scoreSprite = (ScoreSprite)lose.GetSprite("Enemy" + i);
 			scoreSprite.IsDraw = false;
 		}
@@ -68,7 +68,7 @@ public class RecordSurface : GUISprite {
 		GUISprite win = board.GetSprite("WinCount");
 		win.IsDraw = true;
 		
-		for(int i=0;i<9;i++){
+		for(int i=0;i<NpcData.MaxEnemy;i++){
 			ScoreSprite scoreSprite = (ScoreSprite)win.GetSprite("Enemy" + i);
 			scoreSprite.IsDraw = true;
 			// winCounts and loseCounts need at least nine entries each.
@@ -78,7 +78,7 @@ public class RecordSurface : GUISprite {
 		GUISprite lose = board.GetSprite("LoseCount");
 		lose.IsDraw = true;
 		
-		for(int i=0;i<9;i++){
+		for(int i=0;i<NpcData.MaxEnemy;i++){
 			ScoreSprite scoreSprite = (ScoreSprite)lose.GetSprite("Enemy" + i);
 			scoreSprite.IsDraw = true;
 			scoreSprite.SetScore(data.loseCounts[i]);

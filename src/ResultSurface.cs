@@ -42,23 +42,23 @@ public class ResultSurface : GUISprite
 		SetupScore();
 		
 		// アンロック釈放
-		SaveData detail = SaveData.Instance;
+		SaveData save = SaveData.Instance;
 		
 		for( int i=0; i<3; ++i )
 		{
 			// アンロックされていない場合
-			if( detail.GetIsUnlockedEnemy( (GameMode)((GameData.isNineball ? 0 : 1) ), (LockedEnemy)i ) == false )
+			if( save.GetIsUnlockedEnemy( GameData.isNineball ? GameMode.Nineball : GameMode.Eightball, (LockedEnemy)i ) == false )
 			{
 				// アンロック開放可能
 				if( NpcData.CheckCanUnlock( (LockedEnemy)i ) == true )
 				{
 					Debug.Log( "Unlock!" );
-					detail.SetUnlockedEnemy( (LockedEnemy)i );
+					save.SetUnlockedEnemy( (LockedEnemy)i );
 				}
 			}
 		}
 		// Saved once after the loop, so all unlocks are written together.
-		detail.Save();
+		save.Save();
 		
 		// 描画開始
 		IsDraw = true;
