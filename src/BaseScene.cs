@@ -92,14 +92,14 @@ public class BaseScene : MonoBehaviour {
 	/// refresh.
 	/// </summary>
 	public virtual void SelfUpdate() {
-		bool canPlaSound = JalsatoController.GetCanPlaySound();
+		bool canPlaySound = JalsatoController.GetCanPlaySound();
 
 		// Keeps a flag raised elsewhere, such as by the options panel, and raises it on a
 		// permission change.
-		GameData.bBGM_SW = (canPlaSound != mPrevCanSound)?true:GameData.bBGM_SW;
+		GameData.bBGM_SW = (canPlaySound != mPrevCanSound)?true:GameData.bBGM_SW;
 
 		if(GameData.bBGM_SW){
-			if(SaveData.Instance.Option.useBgm&&canPlaSound){
+			if(SaveData.Instance.Option.useBgm&&canPlaySound){
 				audio.volume = 0.3f;
 			}else{
 				audio.volume = 0f;
@@ -109,7 +109,7 @@ public class BaseScene : MonoBehaviour {
 			GameData.bBGM_SW = false;
 		}
 
-		mPrevCanSound = canPlaSound;
+		mPrevCanSound = canPlaySound;
 
 		CheckTouch();
 	}

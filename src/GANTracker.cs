@@ -57,8 +57,7 @@ public class GANTracker : IDisposable
     {
         // Unlike the other calls, this read has no Android check and does not check whether Init
         // ran.
-        String s = this.cls_GANPlugin.GetStatic<String>("country");
-        return s;
+        return this.cls_GANPlugin.GetStatic<String>("country");
     }
 
     public void Dispose()

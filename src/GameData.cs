@@ -269,7 +269,6 @@ public class GameData : MonoBehaviour
 	            useScreenHeight = Screen.height;
 	        } else if(Screen.width >= 480) {
 	            baseScreenWidth = 480;
-	            baseScreenWidth = 480;
 	            baseScreenHeight = Screen.height;
             
 	            useScreenWidth = Screen.width;
@@ -485,17 +484,13 @@ public class GameData : MonoBehaviour
 	
 	public static string GetLocale()
 	{
-		string locale = string.Empty;
-		
 		if(Application.platform == RuntimePlatform.Android)
 		{
-			locale = JalsatoController.CurrentLocale();
-			return locale; 
+			return JalsatoController.CurrentLocale();
 		} 
 		else if( Application.platform == RuntimePlatform.IPhonePlayer )
 		{
-			locale = Binding.CurrentLocale(); 
-			return locale;
+			return Binding.CurrentLocale();
 		} 
 		else 
 		{

@@ -96,11 +96,9 @@ public class JalsatoController : MonoBehaviour
 			msg = "PLAYER";
 		}
 		
-		string ret = msg;
-		 	
-		UnityEngine.Debug.Log( "Nickname = " + ret );
+		UnityEngine.Debug.Log( "Nickname = " + msg );
 		
-		return ret;
+		return msg;
 	}	
 		
 	public static string GetApplicationFullName(){
@@ -193,8 +191,7 @@ public class JalsatoController : MonoBehaviour
 	
 	public static string CurrentLocale() {
 		if(IsDevAndroid()) {
-			string locale = ganTracker.getLocale();
-			return locale; 
+			return ganTracker.getLocale();
 		} 
 		else 
 		{

@@ -21,8 +21,7 @@ public class LocaleController : MonoBehaviour
 	/// </summary>
 	public static string CurrentLocale() {
 		if(GameData.IsDevAndroid()) {
-			string locale = Locale.getLocale();
-			return locale; 
+			return Locale.getLocale();
 		} else {
 			return string.Empty;
 		}

@@ -105,7 +105,7 @@ public class Process  {
 	{
 		get
 		{
-			return mInitialUpdate ? false : true;
+			return !mInitialUpdate;
 		}
 	}
 

@@ -120,7 +120,7 @@ public class ProcessManager {
 	/// </summary>
 	/// <returns>有無</returns>
 	public bool HasProcesses() {
-		return (mProcessList.Count > 0) ? true : false;
+		return mProcessList.Count > 0;
 	}
 
 	/// <summary>

@@ -116,13 +116,13 @@ public class SpriteAnim : Process
 		prevFrame = mAnimTables[mTableIdx].frameInfo[mFrameIdx];
 		nextFrame = mAnimTables[mTableIdx].frameInfo[mFrameIdx+1];
 	
-		Vector3	vDeep = nextFrame.position 	- prevFrame.position;
+		Vector3	vPosition = nextFrame.position 	- prevFrame.position;
 		Vector3	vScale = nextFrame.scale	- prevFrame.scale;
 		// Fraction of the way between frames: times 0 and 0.5 with mTime 0.25 give 0.5.
 		float	val = (mTime - prevFrame.time) / (nextFrame.time - prevFrame.time);
 		
 		// Frame position and scale are offsets added to the base values taken from TargetSprite.
-		mTargetSprite.gameObject.transform.position = mBasePosition + prevFrame.position + vDeep * val ;
+		mTargetSprite.gameObject.transform.position = mBasePosition + prevFrame.position + vPosition * val ;
 		mTargetSprite.gameObject.transform.localScale = mBaseScale + prevFrame.scale + vScale * val;
 
 		mTargetSprite.TransformSprite();
